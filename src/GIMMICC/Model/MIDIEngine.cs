@@ -38,7 +38,7 @@ namespace GIMMICC.Model {
 
             port = new TeVirtualMIDI("GIMMICC Port");
 
-            thread = new Thread(CommandSender);
+            thread = new Thread(CommandSender) { IsBackground = true }; // a blocked command thread must not keep the closed program alive
             thread.Start();
 
             System.Console.WriteLine("Virtual MIDI port created.");

@@ -4,7 +4,6 @@ using System.Windows.Media.Imaging;
 using System.Windows;
 
 using Microsoft.Kinect;
-using Microsoft.Kinect.Input;
 
 using System.Numerics;
 using System.Windows.Media;

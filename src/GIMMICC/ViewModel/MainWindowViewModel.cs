@@ -8,7 +8,6 @@ using GIMMICC.Support;
 using Microsoft.Kinect;
 using System.Windows.Interop;
 using System.Numerics;
-using LeapInternal;
 
 namespace GIMMICC.ViewModel
 {

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace GIMMICC
+{
+    public partial class App : Application
+    {
+    }
+}
