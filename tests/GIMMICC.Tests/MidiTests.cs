@@ -54,6 +54,8 @@ namespace GIMMICC.Tests
             Assert.Null(MIDIEngine.port);
             var thread = (Thread)typeof(MIDIEngine).GetField("thread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             Assert.True(thread.Join(5000));
+            MIDIEngine.SendCCValue(7, 64, 1); // the device is gone: reported, not thrown
+            Assert.Contains("is gone", Output());
 
             MIDIEngine.ClosePort();
             Assert.Contains("Virtual MIDI port does not exist.", Output());
