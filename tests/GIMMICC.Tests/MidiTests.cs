@@ -50,6 +50,11 @@ namespace GIMMICC.Tests
             MIDIEngine.CreatePort();
             Assert.Same(port, MIDIEngine.port);
 
+            MIDIEngine.SendMIDINoteOn();
+            MIDIEngine.SendMIDINoteOff(); // stops the note that the default note on started
+            WaitUntil(() => Output().Contains("GIMMICC Port: 90:3C:64"));
+            WaitUntil(() => Output().Contains("GIMMICC Port: 80:3C:00"));
+
             MIDIEngine.ClosePort();
             Assert.Null(MIDIEngine.port);
             var thread = (Thread)typeof(MIDIEngine).GetField("thread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);

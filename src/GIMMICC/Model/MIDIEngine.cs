@@ -99,10 +99,11 @@ namespace GIMMICC.Model {
 	        }
         }
 
-        public static void SendMIDINoteOff() {
+        public static void SendMIDINoteOff(int note=60) {
 	        using (OutputDevice outDevice = new OutputDevice(1)) {
 		        ChannelMessageBuilder builder = new ChannelMessageBuilder();
 		        builder.Command = ChannelCommand.NoteOff;
+		        builder.Data1 = note;
 		        builder.Data2 = 0;
 		        builder.Build();
 		        outDevice.Send(builder.Result);

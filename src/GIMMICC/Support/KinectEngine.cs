@@ -41,6 +41,7 @@ namespace GIMMICC.Model
 
         void MultiSourceFrameArrived(object sender, MultiSourceFrameArrivedEventArgs e) {
             var reference = e.FrameReference.AcquireFrame();
+            if (reference == null) return; // the frame has expired
 
             //What to output:
             System.Windows.Media.ImageSource cameraImage = null;
@@ -93,7 +94,7 @@ namespace GIMMICC.Model
 
         //DEPRECATED
         private static float JointOrientationToPitch(Microsoft.Kinect.Vector4 quat) {
-            var ddtheta = 2.0f * ((quat.W * quat.X) + (quat.Y + quat.Z));
+            var ddtheta = 2.0f * ((quat.W * quat.X) + (quat.Y * quat.Z));
             var d1mtheta = 1.0f - (2.0f * (quat.X * quat.X + quat.Y * quat.Y));
             var this_output_val = (float)Math.Atan2(ddtheta, d1mtheta);
 
@@ -102,7 +103,7 @@ namespace GIMMICC.Model
 
         //DEPRECATED
         private static float JointOrientationToRoll(Microsoft.Kinect.Vector4 quat) {
-            var ddtheta = 2.0f * ((quat.W * quat.Z) + (quat.X + quat.Y));
+            var ddtheta = 2.0f * ((quat.W * quat.Z) + (quat.X * quat.Y));
             var d1mtheta = 1.0f - (2.0f * (quat.Y * quat.Y + quat.Z * quat.Z));
             var this_output_val = (float)Math.Atan2(ddtheta, d1mtheta);
 

@@ -1405,6 +1405,7 @@ namespace GIMMICC.ViewModel
             }
             if (value < lowerBound) value = lowerBound;
             else if (value > upperBound) value = upperBound;
+            if (upperBound == lowerBound) return 0; // min equals max: no range to place the value in
 
             int returnValue = (int)(((value - lowerBound) / (upperBound - lowerBound)) * midiValueRange);
             if (inverted) returnValue = midiValueRange - returnValue;
