@@ -19,8 +19,8 @@ namespace GIMMICC.Model
             float rightHandPinchAmount,
             float leftHandRoll,
             float rightHandRoll,
-            float leftHandPinch,
-            float rightHandPinch
+            float leftHandPitch,
+            float rightHandPitch
         );
     }
 }

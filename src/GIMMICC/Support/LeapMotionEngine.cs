@@ -22,8 +22,8 @@ namespace GIMMICC.Model
 
         public const float LeapMultp = 100.0f;
 
-        public LeapMotionEngine(ILeapMotionOutput ko) {
-            leapMotionOutput = ko;
+        public LeapMotionEngine(ILeapMotionOutput lmo) {
+            leapMotionOutput = lmo;
             this.Init();
         }
 
@@ -66,8 +66,8 @@ namespace GIMMICC.Model
             float leftRoll;
             float rightRoll;
 
-            float leftHandPinchAmount;
-            float rightHandPinchAmount;
+            float leftPitch;
+            float rightPitch;
 
 
             List<Hand> allHands = frame.Hands;
@@ -94,11 +94,11 @@ namespace GIMMICC.Model
             leftRoll = (leftHand != null) ? leftHand.Rotation.z * LeapMultp : 0;
             rightRoll = (rightHand != null) ? rightHand.Rotation.z * LeapMultp : 0;
 
-            leftHandPinchAmount = (leftHand != null) ? leftHand.Rotation.x * LeapMultp : 0;
-            rightHandPinchAmount = (rightHand != null) ? rightHand.Rotation.x * LeapMultp : 0;
+            leftPitch = (leftHand != null) ? leftHand.Rotation.x * LeapMultp : 0;
+            rightPitch = (rightHand != null) ? rightHand.Rotation.x * LeapMultp : 0;
 
             if (frame != null) {
-                cameraImage = (ImageSource) bitmap;
+                cameraImage = bitmap;
             }
 
             controller.RequestImages(frame.Id, Leap.Image.ImageType.DEFAULT, imagedata);
@@ -113,8 +113,8 @@ namespace GIMMICC.Model
                 rightPinch,
                 leftRoll,
                 rightRoll,
-                leftHandPinchAmount,
-                rightHandPinchAmount
+                leftPitch,
+                rightPitch
             );
         }
 
