@@ -69,9 +69,9 @@ namespace GIMMICC.Tests
         [Fact]
         public void UpdateLoopSendsEachChangedValueOnceAsControlChange() {
             MIDIEngine.CreatePort();
-            UpdateLoop.ccChannels[2] = 7;
+            UpdateLoop.ccNumbers[2] = 7;
             UpdateLoop.midiChannels[2] = 1;
-            UpdateLoop.ccChannels[3] = 10;
+            UpdateLoop.ccNumbers[3] = 10;
             UpdateLoop.midiChannels[3] = 2;
             UpdateLoop.CreateAndStartLoop();
 

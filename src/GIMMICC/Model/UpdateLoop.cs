@@ -17,7 +17,7 @@ namespace GIMMICC.Model
 
         public static int[] ParameterValues = new int[numOfParameters];
         private static int[] previousValues = new int[numOfParameters];
-        public static int[] ccChannels = new int[numOfParameters];
+        public static int[] ccNumbers = new int[numOfParameters];
         public static int[] midiChannels = new int[numOfParameters];
 
         private static bool isLoopRunning = false;
@@ -73,7 +73,7 @@ namespace GIMMICC.Model
             for (int i = 0; i < numOfParameters; i++) {
                 if (ParameterValues[i] != previousValues[i]) {
                     previousValues[i] = ParameterValues[i];
-                    MIDIEngine.SendCCValue(ccChannels[i], ParameterValues[i], midiChannels[i]);
+                    MIDIEngine.SendCCValue(ccNumbers[i], ParameterValues[i], midiChannels[i]);
                     Console.WriteLine(ParameterValues[i]);
                 }
             }

@@ -213,7 +213,7 @@ namespace GIMMICC.ViewModel
                 parameters[i].SelectedCC = CCValueList[defaultCC[i]];
 
                 //Set the selected midi value
-                UpdateLoop.ccChannels[i] = parameters[i].SelectedCC.CC;
+                UpdateLoop.ccNumbers[i] = parameters[i].SelectedCC.CC;
 
                 //Ensure visiblity of parameters 1 - 4
                 parameters[i].ParamVisible = i < _numberOfVisibleParams ? Visibility.Visible : Visibility.Hidden;
@@ -1476,8 +1476,8 @@ namespace GIMMICC.ViewModel
                 set
                 {
                     _ccValue = value;
-                    UpdateLoop.ccChannels[id] = _ccValue.CC;
-                    Console.WriteLine("Set parameter " + (id + 1) + " to CC#" + UpdateLoop.ccChannels[id]);
+                    UpdateLoop.ccNumbers[id] = _ccValue.CC;
+                    Console.WriteLine("Set parameter " + (id + 1) + " to CC#" + UpdateLoop.ccNumbers[id]);
                     vm.OnPropertyChanged(guiNameCC);
                 }
             }
