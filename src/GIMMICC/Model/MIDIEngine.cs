@@ -87,7 +87,7 @@ namespace GIMMICC.Model {
         }
 
         public static void SendMIDINoteOn(int note=60, int velocity=100) {
-	        using (OutputDevice outDevice = new OutputDevice(1)) {
+	        using (OutputDevice outDevice = new OutputDevice(midiDeviceID)) {
 		        ChannelMessageBuilder builder = new ChannelMessageBuilder();
 		        builder.Command = ChannelCommand.NoteOn;
 		        builder.MidiChannel = 0;
@@ -100,7 +100,7 @@ namespace GIMMICC.Model {
         }
 
         public static void SendMIDINoteOff(int note=60) {
-	        using (OutputDevice outDevice = new OutputDevice(1)) {
+	        using (OutputDevice outDevice = new OutputDevice(midiDeviceID)) {
 		        ChannelMessageBuilder builder = new ChannelMessageBuilder();
 		        builder.Command = ChannelCommand.NoteOff;
 		        builder.Data1 = note;

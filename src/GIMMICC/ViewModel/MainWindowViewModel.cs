@@ -128,10 +128,10 @@ namespace GIMMICC.ViewModel
             GestureList = new ObservableCollection<GestureType>
             {
                 new GestureType(0,DeviceType.KinectV2,"Left Hand X", -50f,0f),
-                new GestureType(1,DeviceType.KinectV2, "Left Hand Y", -30.000002f,30.000002f),
+                new GestureType(1,DeviceType.KinectV2, "Left Hand Y", -0.3f * KinectEngine.KinectMultp, 0.3f * KinectEngine.KinectMultp),
                 new GestureType(2,DeviceType.KinectV2, "Left Hand Z",110f,50f),
                 new GestureType(3,DeviceType.KinectV2, "Right Hand X",0f,50f),
-                new GestureType(4,DeviceType.KinectV2, "Right Hand Y",-30.000002f,30.000002f),
+                new GestureType(4,DeviceType.KinectV2, "Right Hand Y",-0.3f * KinectEngine.KinectMultp, 0.3f * KinectEngine.KinectMultp),
                 new GestureType(5,DeviceType.KinectV2, "Right Hand Z",110f,50f),
                 new GestureType(6,DeviceType.LeapMotion, "Left Hand X",-170f,-20f),
                 new GestureType(7,DeviceType.LeapMotion, "Left Hand Y",130f,300f),
@@ -201,7 +201,7 @@ namespace GIMMICC.ViewModel
 
             //Set up each param in parameters list
             parameters = new List<WrapperParameter>();
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < UpdateLoop.numOfParameters; i++)
             {
                 parameters.Add(new WrapperParameter(this, i));
             }
@@ -338,7 +338,7 @@ namespace GIMMICC.ViewModel
 
         private void AddParameter(object obj)
         {
-            if (_numberOfVisibleParams < 8)
+            if (_numberOfVisibleParams < UpdateLoop.numOfParameters)
             {
                 _numberOfVisibleParams++;
             }
