@@ -31,7 +31,7 @@ namespace GIMMICC.Model
             Console.WriteLine("Loading a preset.");
             Preset loadingPreset = null;
 
-            XmlSerializer writer = new XmlSerializer(typeof(Preset));
+            XmlSerializer reader = new XmlSerializer(typeof(Preset));
 
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Filter = "XML Files|*.xml";
@@ -41,7 +41,7 @@ namespace GIMMICC.Model
             if (openFileDialog.ShowDialog() == true) {
                 Console.WriteLine("Filename: " + openFileDialog.FileName);
                 using (FileStream file = new FileStream(openFileDialog.FileName, FileMode.Open)) {
-                    loadingPreset = (Preset)writer.Deserialize(file);
+                    loadingPreset = (Preset)reader.Deserialize(file);
                 }
             }
 
